@@ -50,7 +50,7 @@ public class TileSpawner : MonoBehaviour
         }
 
         int j = 0;
-        int k = _mTileTypes.Count - 1;
+        int k = weights.Length - 1;
 
         // Each index gets a chance proportional to its weight among those remaining; the last
         // index is returned without a roll.
