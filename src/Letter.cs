@@ -25,7 +25,7 @@ public class Letter : MonoBehaviour
     /// </summary>
     public void OnTriggerEnter2D(Collider2D collider)
     {
-        if (collider.gameObject.tag == "Player")
+        if (collider.gameObject.tag == "Player" && gameObject.GetComponent<SpriteRenderer>().enabled)
         {
             _mPlayer.AddLetter(_mLetter);
 

@@ -113,8 +113,9 @@ public class GameTests
         Run(1);
         Assert.Equal(-20f / 60f, letter.transform.eulerAngles.z, 3);
         Assert.Contains("text 'S'", Run(220));
+        letter.OnTriggerEnter2D(Object.FindObjectOfType<Collider2D>());
         Assert.False(letter.gameObject.GetComponent<SpriteRenderer>().enabled);
-        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.parent == letter.transform);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.parent == letter.transform);
     }
 
     [Fact]

@@ -143,7 +143,6 @@ public class MonoBehaviour : Component
         _mTimers.Add((Time.frameCount + (int)Math.Round(seconds / Time.deltaTime), run));
 }
 
-// What the host drives: a frame of every active script, and a fresh scene.
 public static class Engine
 {
     public static void Frame(IEnumerable<KeyCode> held)
