@@ -18,7 +18,7 @@ public class PlayerController : MonoBehaviour
         // Target aspect is width over height; wider or taller windows are letterboxed to keep it.
         float targetaspect = 2.1653333f;
 
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
 
         // Example: a 16:9 window gives 1.7778 / 2.1653 ≈ 0.82, so bars above and below.
         float scaleheight = windowaspect / targetaspect;
