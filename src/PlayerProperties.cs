@@ -14,7 +14,7 @@ public class PlayerProperties : MonoBehaviour
     [SerializeField] private AudioSource _mPickSound;
 
     /// <summary>
-    /// The target word; its length of nine must match the completion check below.
+    /// The target word, spelled in order.
     /// </summary>
     private static readonly string[] Sacrifice = { "S", "A", "C", "R", "I", "F", "I", "C", "E" };
 
@@ -52,8 +52,8 @@ public class PlayerProperties : MonoBehaviour
 
         _mProgressText.text = CollectedLetters;
 
-        // Nine correct letters completes the word and ends the run through Die.
-        if (_mCollectProgress == 9)
+        // The completed word ends the run through Die.
+        if (_mCollectProgress == Sacrifice.Length)
         {
             Die();
         }
