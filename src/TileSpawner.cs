@@ -35,8 +35,8 @@ public class TileSpawner : MonoBehaviour
 
         var randomIndex = Random.Range(0, _mTileTypes.Count);
 
-        var go = Instantiate(_mTileTypes[randomIndex], tilePosition, Quaternion.identity);
-        _mCurrentTiles.Enqueue(go.gameObject);
+        var tile = Instantiate(_mTileTypes[randomIndex], tilePosition, Quaternion.identity);
+        _mCurrentTiles.Enqueue(tile.gameObject);
         _mCurrentIndex++;
     }
 
